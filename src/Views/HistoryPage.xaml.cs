@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json.Linq;
 using Telerik.XamarinForms.DataControls.ListView;
-using Telerik.XamarinForms.DataControls.ListView.Commands;
 using App.Portable.Utils;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
