@@ -31,7 +31,7 @@ namespace App.Portable.Utils
 			cookieContainer = new CookieContainer();
             clientHandler = new HttpClientHandler { AllowAutoRedirect = true, UseCookies = true, CookieContainer = cookieContainer };
             httpClient = new HttpClient(clientHandler);
-            httpClient.BaseAddress = new Uri(apiRoot);
+            httpClient.BaseAddress = new Uri(Environment.GetEnvironmentVariable("APP_API_ROOT") ?? apiRoot);
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             // Each request may block its worker thread for up to 60 seconds.
             httpClient.Timeout = TimeSpan.FromSeconds(60);

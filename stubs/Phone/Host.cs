@@ -140,9 +140,9 @@ namespace Phone
                     navigation().SendBackButtonPressed();
                     break;
                 case "up":
-                    if (navigation().Navigation.NavigationStack.Count > 1)
+                    if (page.Navigation.NavigationStack.Count > 1)
                     {
-                        navigation().PopAsync();
+                        page.Navigation.PopAsync();
                     }
                     break;
                 case "":

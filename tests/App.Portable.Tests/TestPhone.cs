@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Phone;
 using Xunit;
@@ -14,8 +16,22 @@ namespace App.Portable.Tests
     /// </summary>
     public static class TestPhone
     {
+        static string apiRoot;
+
+        /// <summary>
+        /// Starts App against the server stand-in, which runs in-process on a free loopback port.
+        /// </summary>
         public static void start(string preferences = null)
         {
+            if (apiRoot == null)
+            {
+                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                apiRoot = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+                free.Stop();
+                ApiServer.Server.start(apiRoot);
+            }
+            Environment.SetEnvironmentVariable("APP_API_ROOT", apiRoot);
             Environment.SetEnvironmentVariable("APP_PREFERENCES", preferences ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
             Host.screen = "";
             Host.start(_ => { });

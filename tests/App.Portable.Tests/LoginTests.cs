@@ -1,0 +1,27 @@
+using Xunit;
+
+namespace App.Portable.Tests
+{
+    public class LoginTests
+    {
+        [Fact]
+        public void goodLoginShowsJobFilterWithTheUsersCustomers()
+        {
+            TestPhone.start();
+            string screen = TestPhone.waitFor("== Job Filter ==", "set txtUser alice", "set txtPassword alice123", "tap Login");
+
+            Assert.Contains("cbxCustomer: Harbour Freight  (Harbour Freight | Inland Traders)", screen);
+            Assert.DoesNotContain("-- popup --", screen);
+        }
+
+        [Fact]
+        public void wrongPasswordLeavesTheServersMessageWithOk()
+        {
+            TestPhone.start();
+            string screen = TestPhone.waitFor("[Ok]", "set txtUser alice", "set txtPassword alice", "tap Login");
+
+            Assert.Contains("== Customer Login ==", screen);
+            Assert.EndsWith("-- popup --\nlogin failed:request failed: invalid user or password\n[Ok]", screen);
+        }
+    }
+}
