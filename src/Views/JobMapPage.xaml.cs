@@ -66,6 +66,8 @@ namespace App.Portable.Views
         public void showJobList()
         {
             mapRoot.Pins.Clear();           
+            // The Me pin is made only once, by showMyCurrentLocation, so it is put back here.
+            if (mePin != null) mapRoot.Pins.Add(mePin);
 
             // Start outside any valid latitude or longitude so the first plotted vehicle always
             // replaces these bounds; setMapCenter treats values still at these sentinels as

@@ -55,21 +55,22 @@ namespace Phone
             return (NavigationPage)Application.Current.MainPage;
         }
 
-        static Screen draw(bool print)
+        static Screen look()
         {
-            Screen now = new Screen(navigation().CurrentPage, swipeRow, swipeView);
-            string text = string.Join(Environment.NewLine, now.lines);
-            if (print && text != screen)
+            return new Screen(navigation().CurrentPage, swipeRow, swipeView);
+        }
+
+        /// <summary>
+        /// Shows the screen when it changed; runs on the main thread.
+        /// </summary>
+        public static void draw()
+        {
+            string text = string.Join(Environment.NewLine, look().lines);
+            if (text != screen)
             {
                 screen = text;
                 show(text);
             }
-            return now;
-        }
-
-        static void draw()
-        {
-            draw(true);
         }
 
         static void run(string line)
@@ -77,7 +78,7 @@ namespace Phone
             string[] words = line.Split(' ', 3);
             string rest = line.Substring(words[0].Length).Trim();
             Page page = navigation().CurrentPage;
-            Screen now = draw(false);
+            Screen now = look();
             View swiped = swipeView;
             swipeView = null;
             swipeRow = -1;

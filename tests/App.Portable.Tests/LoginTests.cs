@@ -8,7 +8,7 @@ namespace App.Portable.Tests
         public void goodLoginShowsJobFilterWithTheUsersCustomers()
         {
             TestPhone.start();
-            string screen = TestPhone.waitFor("== Job Filter ==", "set txtUser alice", "set txtPassword alice123", "tap Login");
+            string screen = TestPhone.login("alice", "alice123", "== Job Filter ==");
 
             Assert.Contains("cbxCustomer: Harbour Freight  (Harbour Freight | Inland Traders)", screen);
             Assert.DoesNotContain("-- popup --", screen);
@@ -18,7 +18,7 @@ namespace App.Portable.Tests
         public void wrongPasswordLeavesTheServersMessageWithOk()
         {
             TestPhone.start();
-            string screen = TestPhone.waitFor("[Ok]", "set txtUser alice", "set txtPassword alice", "tap Login");
+            string screen = TestPhone.login("alice", "alice", "[Ok]");
 
             Assert.Contains("== Customer Login ==", screen);
             Assert.EndsWith("-- popup --\nlogin failed:request failed: invalid user or password\n[Ok]", screen);

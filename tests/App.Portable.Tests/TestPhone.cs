@@ -32,8 +32,11 @@ namespace App.Portable.Tests
                 ApiServer.Server.start(apiRoot);
             }
             Environment.SetEnvironmentVariable("APP_API_ROOT", apiRoot);
+            Environment.SetEnvironmentVariable("APP_LOCATION", "-33.87,151.1");
             Environment.SetEnvironmentVariable("APP_PREFERENCES", preferences ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
             Host.screen = "";
+            // The list/map choice starts as in a new process.
+            Views.JobListPage.isListPage = true;
             Host.start(_ => { });
         }
 
@@ -47,12 +50,37 @@ namespace App.Portable.Tests
                 Host.command(command);
             }
             Stopwatch clock = Stopwatch.StartNew();
-            while (!Host.screen.Contains(text))
+            while (!look().Contains(text))
             {
                 Assert.True(clock.Elapsed.TotalSeconds < 20, "no \"" + text + "\" on:\n" + Host.screen);
                 Thread.Sleep(20);
             }
             return Host.screen;
+        }
+
+        /// <summary>
+        /// The screen once all that was sent before has run.
+        /// </summary>
+        static string look()
+        {
+            ManualResetEventSlim drawn = new ManualResetEventSlim();
+            Host.mainThread.post(() =>
+            {
+                Host.draw();
+                drawn.Set();
+            });
+            drawn.Wait();
+            return Host.screen;
+        }
+
+        public static string login(string user, string password, string landing)
+        {
+            return waitFor(landing, "set txtUser " + user, "set txtPassword " + password, "tap Login");
+        }
+
+        public static string search(string state, string date, string postcode = "", string suburb = "", string landing = "== Active Jobs ==")
+        {
+            return waitFor(landing, "set cbxState " + state, "set dateStart " + date, "set txtPostcode " + postcode, "set txtSuburb " + suburb, "tap Search");
         }
     }
 }
