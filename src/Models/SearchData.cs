@@ -22,7 +22,7 @@ namespace App.Portable.Models
         public string Id { get => Convert.ToString(id); set { }}
         public string Line1 { get => getString("customerName")+" start "+getString("dateStart"); set { } }
         /// <summary>
-        /// Parts are joined with no separator between them; an empty state, postcode or suburb is
+        /// Parts are joined with one space between them; an empty state, postcode or suburb is
         /// left out.
         /// </summary>
         public string Line2 { get{
@@ -34,11 +34,11 @@ namespace App.Portable.Models
                 }
                 s = getString("postcode");
                 if (!Tools.isEmpty(s)) {
-                    builder.Append("Postcode ").Append(s);
+                    builder.Append(builder.Length > 0 ? " " : "").Append("Postcode ").Append(s);
                 }
                 s = getString("suburb");
                 if (!Tools.isEmpty(s)) {
-                    builder.Append("Suburb ").Append(s);
+                    builder.Append(builder.Length > 0 ? " " : "").Append("Suburb ").Append(s);
                 }
                 return builder.ToString();
             }

@@ -146,18 +146,11 @@ namespace App.Portable.Utils
 			return bytelist;
 		}
 		/// <summary>
-		/// Each byte becomes one char, so multi-byte UTF-8 text comes out as separate characters.
+		/// Reads the stream to its end as UTF-8 text.
 		/// </summary>
 		public static String copyInputStreamToString(Stream stream)
 		{
-			StringBuilder sb = new StringBuilder();
-			int c;
-			while ((c = stream.ReadByte()) >= 0)
-			{
-				char chr = (char)c;
-				sb.Append(chr);
-			}
-			return sb.ToString();
+			return Encoding.UTF8.GetString(copyInputStreamToByteArray(stream));
 		}
 		/// <summary>
 		/// Null and whitespace-only strings count as equal; otherwise exact, case-sensitive
