@@ -79,7 +79,6 @@ namespace Phone
             string rest = line.Substring(words[0].Length).Trim();
             Page page = navigation().CurrentPage;
             Screen now = look();
-            View swiped = swipeView;
             swipeView = null;
             swipeRow = -1;
             switch (words[0])

@@ -21,8 +21,9 @@ namespace Phone
 
         public static void init(MainThread thread)
         {
-            Device.PlatformServices = new Platform(thread);
-            DependencyService.RegisterSingleton<ISystemResourcesProvider>(new Platform(thread));
+            Platform platform = new Platform(thread);
+            Device.PlatformServices = platform;
+            DependencyService.RegisterSingleton<ISystemResourcesProvider>(platform);
         }
 
         public bool IsInvokeRequired => !mainThread.isCurrent();

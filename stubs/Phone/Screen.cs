@@ -55,7 +55,7 @@ namespace Phone
         /// <summary>
         /// The x:Name that the page's XAML gave element, or null.
         /// </summary>
-        public string nameOf(object element)
+        string nameOf(object element)
         {
             return page.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).FirstOrDefault(f => f.GetValue(page) == element)?.Name;
         }
