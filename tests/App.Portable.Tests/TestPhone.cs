@@ -25,10 +25,7 @@ namespace App.Portable.Tests
         {
             if (apiRoot == null)
             {
-                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                apiRoot = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-                free.Stop();
+                apiRoot = freeUrl();
                 ApiServer.Server.start(apiRoot);
             }
             Environment.SetEnvironmentVariable("APP_API_ROOT", apiRoot);
@@ -71,6 +68,18 @@ namespace App.Portable.Tests
             });
             drawn.Wait();
             return Host.screen;
+        }
+
+        /// <summary>
+        /// A loopback URL on a port that nothing listens on.
+        /// </summary>
+        public static string freeUrl()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            return url;
         }
 
         public static string login(string user, string password, string landing)

@@ -3,7 +3,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using App.Portable.Models;
@@ -20,10 +19,7 @@ namespace App.Portable.Tests
         /// </summary>
         static string startEchoServer()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-            free.Stop();
+            string url = TestPhone.freeUrl();
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(url);
             listener.Start();
