@@ -89,15 +89,15 @@ namespace App.Portable.Utils
 			String resultText = null;
 			try
 			{
-				// Blocks with Result; call only from a worker thread, as LongTask does, to avoid a
-				// deadlock on the UI thread.
-				HttpResponseMessage responseMessage = httpClient.SendAsync(requestMessage).Result;
+				// Blocks until done and throws the request's own error; call only from a worker
+				// thread, as LongTask does, to avoid a deadlock on the UI thread.
+				HttpResponseMessage responseMessage = httpClient.SendAsync(requestMessage).GetAwaiter().GetResult();
 				if (!responseMessage.IsSuccessStatusCode)
 				{
 					// Example: "(http status 404)Not Found".
 					return "(http status " + (int)responseMessage.StatusCode + ")" + responseMessage.ReasonPhrase;
 				}
-				resultText = responseMessage.Content.ReadAsStringAsync().Result;
+				resultText = responseMessage.Content.ReadAsStringAsync().GetAwaiter().GetResult();
             }
 			catch (Exception ex)
 			{

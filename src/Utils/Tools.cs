@@ -24,14 +24,19 @@ namespace App.Portable.Utils
 		const String dateFormat = "yyyy-MM-dd";
 
 		/// <summary>
-		/// Throws when the request fails, because the stream helper then returns null.
+		/// Throws the request's own error when it fails.
 		/// </summary>
 		public static String makeWebRequest(String urlstr, String request, Boolean zipformat, params string[] headerList)
 		{
 			Stream pipe = doMakeWebRequestAsStream(urlstr, request, zipformat, headerList);
-			String result = copyInputStreamToString(pipe);
-			pipe.Close();
-			return result;
+			try
+			{
+				return copyInputStreamToString(pipe);
+			}
+			finally
+			{
+				pipe.Close();
+			}
 		}
 		public static Stream makeWebRequestAsStream(String urlstr, String request, Boolean zipformat, params string[] headerList)
 		{
@@ -66,8 +71,7 @@ namespace App.Portable.Utils
 				postdata.Write(data, 0, data.Length);
 				postdata.Close();
 			}
-			// Only response errors are caught and turned into null; failures while writing the
-			// body still throw.
+			// Response errors are printed and thrown on to the caller.
 			try
 			{
 				var httpresponse = (HttpWebResponse)httprequest.GetResponse();
@@ -81,7 +85,7 @@ namespace App.Portable.Utils
 			catch (Exception e)
 			{
 				outl(getErrorInfo(e));
-				return null;
+				throw;
 			}
 		}
 		/// <summary>
