@@ -143,10 +143,10 @@ namespace App.Portable.Views
             {
                 var location = await Geolocation.GetLastKnownLocationAsync();
 
-                Position me = new Position(location.Latitude, location.Longitude);
-
                 if (location != null)
                 {
+                    Position me = new Position(location.Latitude, location.Longitude);
+
                     if (mePin == null)
                     {
 
