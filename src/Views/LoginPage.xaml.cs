@@ -31,11 +31,11 @@ namespace App.Portable.Views
 
         public void reportProgess(LongTaskProgress p)
         {
-            if ("showMessage".Equals(p.command))
+            if (LongTask.CMD_SHOW_MESSAGE.Equals(p.command))
             {
                 PopupBox.showMessage(p.valueList.ToString(), false);
             }
-            else if ("loginOk".Equals(p.command))
+            else if (LongTask.CMD_LOGIN_OK.Equals(p.command))
             {
                 PopupBox.closePopup();
                 // Search state is reset before navigating, so the search screen opens without
@@ -44,7 +44,7 @@ namespace App.Portable.Views
                 SearchData.init();
                 SearchPage.gotoSearchPage(this);
             }
-            else if ("taskFinished".Equals(p.command))
+            else if (LongTask.CMD_TASK_FINISHED.Equals(p.command))
             {
                 // do nothing
             }
