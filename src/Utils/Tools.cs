@@ -109,7 +109,7 @@ namespace App.Portable.Utils
 		public static byte[] copyInputStreamToByteArray(Stream fis)
 		{
 			int wbytes = 0;
-			int t = 0;
+			int total = 0;
 			byte[] block = null;
 			ArrayList list = new ArrayList();
 			int c;
@@ -121,7 +121,7 @@ namespace App.Portable.Utils
 				}
 				block[wbytes] = (byte)c;
 				wbytes++;
-				t++;
+				total++;
 				if (wbytes >= buffer_size)
 				{
 					list.Add(block);
@@ -129,7 +129,7 @@ namespace App.Portable.Utils
 					wbytes = 0;
 				}
 			}
-			byte[] bytelist = new byte[t];
+			byte[] bytelist = new byte[total];
 			int size = list.Count;
 			int start = 0;
 			for (int i = 0; i < size; i++)
@@ -206,8 +206,8 @@ namespace App.Portable.Utils
 		/// </summary>
 		public static Object callStaticMethod(String fullclassname, String methodname, Object[] pmts)
 		{
-			Type irenderer = loadClass(fullclassname);
-			MethodInfo[] list = irenderer.GetMethods();
+			Type classdef = loadClass(fullclassname);
+			MethodInfo[] list = classdef.GetMethods();
 			foreach (MethodInfo m in list)
 			{
 				String name = m.Name;
@@ -285,12 +285,12 @@ namespace App.Portable.Utils
 			, double otherLongitude
 			, double otherLatitude)
 		{
-			double d1 = latitude * (Math.PI / 180.0);
-			double num1 = longitude * (Math.PI / 180.0);
-			double d2 = otherLatitude * (Math.PI / 180.0);
-			double num2 = otherLongitude * (Math.PI / 180.0) - num1;
-			double d3 = Math.Pow(Math.Sin((d2 - d1) / 2.0), 2.0) + Math.Cos(d1) * Math.Cos(d2) * Math.Pow(Math.Sin(num2 / 2.0), 2.0);
-			return 6376500.0 * (2.0 * Math.Atan2(Math.Sqrt(d3), Math.Sqrt(1.0 - d3)));
+			double radLatitude = latitude * (Math.PI / 180.0);
+			double radLongitude = longitude * (Math.PI / 180.0);
+			double radOtherLatitude = otherLatitude * (Math.PI / 180.0);
+			double radLongitudeDelta = otherLongitude * (Math.PI / 180.0) - radLongitude;
+			double haversine = Math.Pow(Math.Sin((radOtherLatitude - radLatitude) / 2.0), 2.0) + Math.Cos(radLatitude) * Math.Cos(radOtherLatitude) * Math.Pow(Math.Sin(radLongitudeDelta / 2.0), 2.0);
+			return 6376500.0 * (2.0 * Math.Atan2(Math.Sqrt(haversine), Math.Sqrt(1.0 - haversine)));
 		}
 
 		// json
