@@ -37,19 +37,19 @@ namespace App.Portable.Utils
 
 				busy = new RadBusyIndicator();
 				busy.IsBusy = true;
-				Button btSave = new Telerik.XamarinForms.Input.RadButton
+				Button btOk = new Telerik.XamarinForms.Input.RadButton
 				{
 					Text = "Ok",
 					TextColor = Color.White,
 					BackgroundColor = Color.FromRgb(14, 136, 242),
 					Margin = new Thickness(20)
 				};
-				btSave.Clicked += (sender, e) => {
+				btOk.Clicked += (sender, e) => {
 					pup.IsOpen = false;
 				};
 				// The Ok button is the indicator's content, so it is shown only while IsBusy is
 				// false.
-				busy.Content = btSave;
+				busy.Content = btOk;
 				busy.AnimationContentWidthRequest = 100;
 				busy.AnimationContentHeightRequest = 100;
 				busy.AnimationType = AnimationType.Animation2;

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Linq;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
@@ -35,7 +36,7 @@ namespace App.Portable.Views
             showMyCurrentLocation();
         }
 
-        public void OnPinInfoWindowClickedAsync(object sender, PinClickedEventArgs e)
+        public void OnPinInfoWindowClicked(object sender, PinClickedEventArgs e)
         {
             // The pin label holds the fleetNo, which is the key used to find that vehicle's first
             // job.
@@ -80,10 +81,10 @@ namespace App.Portable.Views
              for (int i = 0; i < Tools.countArray(Job.vehicleList); i++)
             {
 
-                Newtonsoft.Json.Linq.JObject job = (Newtonsoft.Json.Linq.JObject)Job.vehicleList[i];
+                JObject vehicle = (JObject)Job.vehicleList[i];
 
-                double y = Tools.getDouble(job, "latitude");
-                double x = Tools.getDouble(job, "longtitude");
+                double y = Tools.getDouble(vehicle, "latitude");
+                double x = Tools.getDouble(vehicle, "longtitude");
 
                 // A zero latitude or longitude is treated as "no position" and the vehicle gets no
                 // pin, even if it really sits on the equator or the prime meridian.
@@ -92,13 +93,13 @@ namespace App.Portable.Views
                     var pin = new CustomPin
                     {
                         Position = new Position(y, x),
-                        Label = Tools.getString(job, "fleetNo"),
+                        Label = Tools.getString(vehicle, "fleetNo"),
                         Type = PinType.Place,
-                        Address = Job.getJobRefListInVehicle(job), 
+                        Address = Job.getJobRefListInVehicle(vehicle), 
                         Icon = "vehicle.png"
                     };
 
-                    pin.InfoWindowClicked += OnPinInfoWindowClickedAsync;
+                    pin.InfoWindowClicked += OnPinInfoWindowClicked;
 
                     mapRoot.Pins.Add(pin);
 
