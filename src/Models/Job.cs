@@ -145,7 +145,7 @@ namespace App.Portable.Models
                 JObject vehicle = (JObject)vehicleList[i];
                 if (Tools.getString (vehicle,"fleetNo").Equals(fleetNo))
                 {
-                    return (findJobByRefNo ((String) ((JArray) vehicle["jobRefNoList"])[0]));
+                    return findJobByRefNo((String)vehicle["jobRefNoList"][0]);
                 }
             }
             return null;

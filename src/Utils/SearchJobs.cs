@@ -74,7 +74,7 @@ namespace App.Portable.Utils
 			Object response = Session.makeApiRequest(Session.apiService, request);
 			if (response is String)
 			{
-				task.report(LongTask.CMD_TASK_FAILED, (String)response);
+				task.report(LongTask.CMD_TASK_FAILED, response);
 				return;
 			}
 
@@ -94,7 +94,7 @@ namespace App.Portable.Utils
 		/// </summary>
 		public Boolean isBusy()
 		{
-			return (false);
+			return false;
 		}
 	}
 }

@@ -54,7 +54,7 @@ namespace App.Portable.Utils
             Object response = Session.makeApiRequest(apiLogin, request);
             if (response is String)
             {
-                task.report(LongTask.CMD_LOGIN_FAILED, "login failed:" + (String)response);
+                task.report(LongTask.CMD_LOGIN_FAILED, "login failed:" + response);
                 return;
             }
             // Credentials and user info are stored only after the server accepts the login.

@@ -355,7 +355,7 @@ namespace App.Portable.Utils
             {
 				return "";
             }
-			return ((DateTime)date).ToString(dateFormat);
+			return date.Value.ToString(dateFormat);
         }
     }
 

@@ -44,8 +44,8 @@ namespace App.Portable.Views
 
         public void searchItem_Hold(object sender, ItemTapEventArgs e)
         {
-            var m = e.Item as SearchData;
-            new SearchJobs(this, m);
+            var search = e.Item as SearchData;
+            new SearchJobs(this, search);
         }
         public void OnDeleteButtonClicked(object sender, EventArgs e)
         {

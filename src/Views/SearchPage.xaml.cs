@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using App.Portable.Models;
 using App.Portable.Utils;
-using static App.Portable.Views.HistoryPage;
 
 namespace App.Portable.Views
 {
