@@ -210,8 +210,7 @@ namespace App.Portable.Utils
 			MethodInfo[] list = classdef.GetMethods();
 			foreach (MethodInfo m in list)
 			{
-				String name = m.Name;
-				if (name.Equals(methodname) && m.IsStatic)
+				if (m.Name.Equals(methodname) && m.IsStatic)
 				{
 					return m.Invoke(null, pmts);
 				}
@@ -224,8 +223,7 @@ namespace App.Portable.Utils
 			{
 				return true;
 			}
-			String s = str.Trim();
-			return s.Length == 0;
+			return str.Trim().Length == 0;
 		}
 		public static String toDefault(String str, String defaultvalue)
 		{

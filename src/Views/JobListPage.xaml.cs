@@ -56,8 +56,7 @@ namespace App.Portable.Views
             getMe(false).clearAll();
             JobMapPage.getMe(false).clearAll();
 
-            LoginPage login = new LoginPage();
-            page.Navigation.InsertPageBefore(login, page);
+            page.Navigation.InsertPageBefore(new LoginPage(), page);
             page.Navigation.PopAsync();
         }
 

@@ -30,16 +30,14 @@ namespace App.Portable.Views
         {
             if (SearchData.dataList.Count == 0)
             {
-                SearchPage frm = getMe();
                 // Inserting below the current page and then popping swaps pages without adding a
                 // back-stack entry. An empty history sends the user to search, otherwise to
                 // history.
-                page.Navigation.InsertPageBefore(frm, page);
+                page.Navigation.InsertPageBefore(getMe(), page);
             }
             else
             {
-                HistoryPage frm = HistoryPage.getMe();
-                page.Navigation.InsertPageBefore(frm, page);
+                page.Navigation.InsertPageBefore(HistoryPage.getMe(), page);
             }
             await page.Navigation.PopAsync();
         }
